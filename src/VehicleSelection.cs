@@ -62,9 +62,9 @@ public class VehicleSelection : MonoBehaviour {
 		}
 		
 		vehicles [index].SetActive (true);	
-		// Concatenation runs left to right, so index 2 reads the key "carsUnlocked21"; PurchaseCar
-		// must write the same key for the car to stay unlocked.
-		if( PlayerPrefs.GetInt("carsUnlocked" + index + 1) == 1)
+		// Car index 2 reads the key "carsUnlocked3", as SingletonManager seeds it and PurchaseCar
+		// writes it.
+		if( PlayerPrefs.GetInt("carsUnlocked" + (index + 1)) == 1)
 		{
 			purchaseBtn.SetActive(false);
 			selectBtn.SetActive(true);
@@ -92,7 +92,7 @@ public class VehicleSelection : MonoBehaviour {
 		}
 		
 		vehicles[index].SetActive(true);
-		if( PlayerPrefs.GetInt("carsUnlocked" + index + 1) == 1)
+		if( PlayerPrefs.GetInt("carsUnlocked" + (index + 1)) == 1)
 		{
 			purchaseBtn.SetActive(false);
 			selectBtn.SetActive(true);
@@ -134,7 +134,7 @@ public class VehicleSelection : MonoBehaviour {
 			// The new balance and the unlock flag both go to PlayerPrefs so they survive a
 			// restart.
 			PlayerPrefs.SetInt("totalCoins", SingletonManager.instance.totalCoins);
-			PlayerPrefs.SetInt("carsUnlocked" + index + 1, 1);
+			PlayerPrefs.SetInt("carsUnlocked" + (index + 1), 1);
 
 			carPurchasePopup.text = successText;
 			carPurchasePopup.gameObject.SetActive(true);
