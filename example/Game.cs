@@ -22,8 +22,6 @@ public static class Game
         Engine.scenes[0] = Splash;
         Engine.scenes[1] = Menu;
         Engine.scenes[2] = Level;
-        ConsoliAds.Instance.moreFunURL = "https://example.com/more-games";
-        ConsoliAds.Instance.rateUsURL = "https://example.com/rate-us";
         SceneManager.LoadSceneAsync(0);
         Run("wait 0");
     }
@@ -119,6 +117,8 @@ public static class Game
         manager.levelFail = Clip("levelFail");
         manager.purchsed = Clip("purchsed");
         new GameObject("Splash").AddComponent<SplashManager>().splashTime = 5;
+        ConsoliAds.Instance.moreFunURL = "https://example.com/more-games";
+        ConsoliAds.Instance.rateUsURL = "https://example.com/rate-us";
     }
 
     static void Menu()
