@@ -40,9 +40,9 @@ public class GameManager : MonoBehaviour
         gameStats[levelId].level.SetActive(true);
         
         // The chosen car is moved onto this level's spawn transform before it is activated.
-        currentCar = cars[SingletonManager.instance.carIndex];
-        currentCar.transform.position = posForCars[SingletonManager.instance.levelId].position;
-        currentCar.transform.eulerAngles = posForCars[SingletonManager.instance.levelId].eulerAngles;
+        currentCar = cars[SingletonManager.instance!=null ? SingletonManager.instance.carIndex : 0];
+        currentCar.transform.position = posForCars[levelId].position;
+        currentCar.transform.eulerAngles = posForCars[levelId].eulerAngles;
         currentCar.SetActive(true);
     }
 	// Use this for initialization

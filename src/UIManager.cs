@@ -37,22 +37,22 @@ public class UIManager : MonoBehaviour {
         // Starts almost frozen so the objective panel is read first. OkObjective sets the scale
         // back to 1.
         Time.timeScale = 0.001f;
-        if (!GameManager.instance.gameStats[SingletonManager.instance.levelId].isTimeTrialLevel)
+        if (!GameManager.instance.gameStats[GameManager.instance.levelId].isTimeTrialLevel)
         {
             timerPanel.SetActive(false);
         }
         else
         {
             // The fractional part is dropped, so 90.7 gives 90 seconds.
-            availableTime = (int)GameManager.instance.gameStats[SingletonManager.instance.levelId].totalTimeForLevel;
+            availableTime = (int)GameManager.instance.gameStats[GameManager.instance.levelId].totalTimeForLevel;
         }
 
 
         // When both flags are set, the parking message wins.
-        if (GameManager.instance.gameStats[SingletonManager.instance.levelId].isParkingLevel)
+        if (GameManager.instance.gameStats[GameManager.instance.levelId].isParkingLevel)
         {
             objective.SetActive(true);
-            if (!GameManager.instance.gameStats[SingletonManager.instance.levelId].isTimeTrialLevel)
+            if (!GameManager.instance.gameStats[GameManager.instance.levelId].isTimeTrialLevel)
             {
                 objectiveText.text = GameManager.instance.parkingMessage;
             }
@@ -65,10 +65,10 @@ public class UIManager : MonoBehaviour {
 
 
 
-        else if (GameManager.instance.gameStats[SingletonManager.instance.levelId].isChasingLevel)
+        else if (GameManager.instance.gameStats[GameManager.instance.levelId].isChasingLevel)
         {
             objective.SetActive(true);
-            if (!GameManager.instance.gameStats[SingletonManager.instance.levelId].isTimeTrialLevel)
+            if (!GameManager.instance.gameStats[GameManager.instance.levelId].isTimeTrialLevel)
             {
                 objectiveText.text = GameManager.instance.stopTheCarMessage;
             }
