@@ -11,8 +11,7 @@ public class SingletonManager : MonoBehaviour
     public bool resetPlayerPrefs;
     void Awake()
     {
-        // The first copy survives scene loads and later copies are destroyed. The rest of Awake
-        // still runs for the destroyed copy.
+        // The first copy survives scene loads and later copies are destroyed.
         if(instance==null)
         {
             instance = this;
@@ -22,6 +21,7 @@ public class SingletonManager : MonoBehaviour
         else 
         {
             DestroyImmediate(this.gameObject);
+            return;
         }
                                                                     //reseting playerpref data 
         if(resetPlayerPrefs)

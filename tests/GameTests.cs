@@ -70,15 +70,19 @@ public class GameTests
     [Fact]
     public void ResetPlayerPrefsWritesTheDefaultsAgain()
     {
-        Play("wait 5", "click Play", "click Next", "click Purchase");
-        Engine.Reset();
-        SingletonManager.instance = null;
         var splash = Engine.scenes[0];
         Engine.scenes[0] = () =>
         {
             splash();
-            Engine.objects.Single(o => o.name == "SingletonManager").GetComponent<SingletonManager>().resetPlayerPrefs = true;
+            Engine.objects.Last(o => o.name == "SingletonManager").GetComponent<SingletonManager>().resetPlayerPrefs = true;
         };
+        Play("wait 5", "click Play", "click Next", "click Purchase");
+        // A second copy, loaded while the manager lives, is destroyed and wipes nothing.
+        SceneManager.LoadSceneAsync(0);
+        Play("wait 0");
+        Assert.Equal((50, 1), (PlayerPrefs.GetInt("totalCoins"), PlayerPrefs.GetInt("carsUnlocked2")));
+        Engine.Reset();
+        SingletonManager.instance = null;
         SceneManager.LoadSceneAsync(0);
         Play("wait 0");
         Assert.Equal(100, SingletonManager.instance.totalCoins);
@@ -181,6 +185,14 @@ public class GameTests
         Play("click OK");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Shown("Objective"));
+
+        // Started directly, without the manager: the level's default id and the first car.
+        Engine.Reset();
+        SingletonManager.instance = null;
+        SceneManager.LoadSceneAsync(2);
+        Play("wait 0");
+        Assert.Equal(Shown("Spawn1").transform.position, Shown("Car1").transform.position);
+        Assert.Equal("Park the car on the parking point within the given time", Text("ObjectiveText"));
     }
 
     [Fact]
