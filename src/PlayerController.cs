@@ -1,7 +1,7 @@
 using UnityEngine;
 public class PlayerController : MonoBehaviour 
 {
-    bool flag;
+    bool isParkingHandled;
     bool isOnParkingPoint;
     GameObject tempParkingObj;
 	// Use this for initialization
@@ -26,8 +26,8 @@ public class PlayerController : MonoBehaviour
         if(col.tag=="parkPoint")
         {
             isOnParkingPoint = false;
-            // Clearing flag lets completion fire again after leaving and re-entering a spot.
-            flag = false;
+            // Clearing isParkingHandled lets completion fire again after leaving and re-entering a spot.
+            isParkingHandled = false;
         }
     }
 	// Update is called once per frame
@@ -44,11 +44,11 @@ public class PlayerController : MonoBehaviour
             UIManager.instance.parking.fillAmount = 0f;
         }
 
-        // flag makes this block run only once per stay on the spot.
-        if(UIManager.instance.parking.fillAmount ==1f && !flag)
+        // isParkingHandled makes this block run only once per stay on the spot.
+        if(UIManager.instance.parking.fillAmount ==1f && !isParkingHandled)
         {
             
-            flag = true;
+            isParkingHandled = true;
             
             if(GameManager.instance.gameStats[SingletonManager.instance.levelId].isChasingLevel==false)
             {
