@@ -42,9 +42,9 @@ public class SingletonManager : MonoBehaviour
             for(int i = 1; i<7;i++)
             {
                if(i==1) 
-                PlayerPrefs.SetInt("carsUnlocked" + i , (1) );
+                PlayerPrefs.SetInt("carsUnlocked" + i , 1);
                else 
-                  PlayerPrefs.SetInt("carsUnlocked" + i , (0));
+                  PlayerPrefs.SetInt("carsUnlocked" + i , 0);
             }
 
             PlayerPrefs.SetInt("levelsUnlocked", 1);

@@ -100,7 +100,7 @@ public class UIManager : MonoBehaviour {
         seconds = Mathf.CeilToInt(availableTime - Time.timeSinceLevelLoad) % 60;
         minutes = Mathf.CeilToInt(availableTime - Time.timeSinceLevelLoad) / 60;
         remainingTime = string.Format("{0:00} : {1:00}", minutes, seconds);
-        timer.text = remainingTime.ToString();
+        timer.text = remainingTime;
         // The ceiling turns 0 only once the remaining time reaches 0. LevelFailed then drops
         // timeScale, so this stops being called.
         if (seconds == 0 && minutes == 0)
