@@ -40,8 +40,6 @@ public class VehicleSelection : MonoBehaviour {
 			}
 		}
 		carPriceLabel.text = "$ "+ carPrice[index];
-		
-		carPriceLabel.text = "$ "+ carPrice[index];
 		speed.value = speedValues[index];
 		strenght.value = strenghtValues[index];
 		acceleration.value = accelerationValues[index];
@@ -107,7 +105,6 @@ public class VehicleSelection : MonoBehaviour {
 			selectBtn.SetActive(true);
 		}
 		
-		carPriceLabel.text = "$ "+ carPrice[index];
 		carPriceLabel.text = "$ "+ carPrice[index];
 		speed.value = speedValues[index];
 		strenght.value = strenghtValues[index];
